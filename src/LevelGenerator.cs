@@ -15,6 +15,21 @@ public class Casella {
     public int arrayZ;
 }
 
+/// <summary>
+/// A step from one grid cell to another, in whole cells along each axis.
+/// </summary>
+public class Offset {
+    public int x;
+    public int y;
+    public int z;
+
+    public Offset(int x, int y, int z) {
+        this.x = x;
+        this.y = y;
+        this.z = z;
+    }
+}
+
 public class LevelGenerator : MonoBehaviour {
 	
 	public GameObject Exit;
