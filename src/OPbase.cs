@@ -66,6 +66,9 @@ public class OPbase : MonoBehaviour {
 		// The sample is activated and given an OPobject before cloning, so every clone has one.
 		ClearSampleErrors();
 		string name = CheckName();
+		// The sample is hidden before cloning, so only the clones are seen and each clone's Awake waits
+		// for its first Get, after the pool below has set its OPobject fields.
+		Sample.SetActive(false);
 		
 		if ((!this.RecallBaseOnTime) && (!this.RecallBaseOnDistance)){
 			for (int i = 0; i < Number; i ++){				
@@ -125,9 +128,6 @@ public class OPbase : MonoBehaviour {
 		}else{
 			_GS = new OPbaseGetDefaultRigOff(this);
 		}
-		
-		// The sample is hidden so only the clones are seen.
-		Sample.SetActive(false);	
 	}
 	
 	public GameObject Get(){

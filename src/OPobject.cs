@@ -39,9 +39,8 @@ public class OPobject : MonoBehaviour {
 	private OPobjectExit _EXS;
 	
 	/// <summary>
-	/// Strategies are picked in Awake, which runs at Instantiate, before the pool sets ExtendEnter;
-	/// clones then only get the type-1 or type-2 strategies if the sample already had those fields
-	/// set.
+	/// Strategies are picked in Awake, which for a pooled clone runs at its first Get, after the pool
+	/// has set ExtendEnter and ExtendendEnterTipe.
 	/// </summary>
 	void Awake(){
 		if (!ExtendEnter){
