@@ -68,9 +68,9 @@ public class ScriptTests {
 	[Fact]
 	public void RotationAroundOrbitsAboutTheVerticalThroughItsHeight() {
 		GameObject o = Inactive("sphere", new Vector3(5, 3, 0));
-		o.AddComponent<RotationAround>().Vel = 10;
+		o.AddComponent<RotationAround>().Vel = 90;
 		o.SetActive(true);
-		Scene.Step(9 * Scene.FrameTime);
+		Scene.Step(1);
 		Near(new Vector3(0, 3, -5), o.transform.position);
 	}
 

@@ -13,6 +13,6 @@ public class RotationAround : MonoBehaviour {
 	
 	void Update () {
 		//Base do movimento de rotação
-		gameObject.transform.RotateAround(Pos,Axis,Vel);
+		gameObject.transform.RotateAround(Pos,Axis,Vel * Time.deltaTime);
 	}
 }
