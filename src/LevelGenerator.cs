@@ -40,7 +40,7 @@ public class LevelGenerator : MonoBehaviour {
 	public OPbase PlatformsPool;
 
 	private Casella[,,] grid;
-    private int currenteSize;
+    private int currentSize;
 	private int currentPlatformsNumber;
     /// <summary>
     /// Cells blocked around each platform: the 5x5 diamond in each axis plane, keeping platforms
@@ -130,18 +130,18 @@ public class LevelGenerator : MonoBehaviour {
 
 	public void CreateLevel (int size, int platformsNumber) {
         // Two padding cells on each side, e.g. size 10 gives a 14-cube grid.
-        currenteSize = size + 4;
+        currentSize = size + 4;
 		currentPlatformsNumber = platformsNumber;
 
 		// Return all platforms from the previous level before building the new one.
 		PlatformsPool.RemoveAll();
 
-        grid = new Casella[currenteSize, currenteSize, currenteSize];
+        grid = new Casella[currentSize, currentSize, currentSize];
 		
         // Creare la griglia dove andranno a stare tutte le piattaforme (tutte le caselle)
-        for (int i = 0; i < currenteSize; i++) {
-            for (int j = 0; j < currenteSize; j++) {
-                for (int k = 0; k < currenteSize; k++) {
+        for (int i = 0; i < currentSize; i++) {
+            for (int j = 0; j < currentSize; j++) {
+                for (int k = 0; k < currentSize; k++) {
                     Casella newCasella = new Casella();
                     newCasella.Position = new Vector3(i, j, k);
                     newCasella.arrayX = i;
@@ -154,7 +154,7 @@ public class LevelGenerator : MonoBehaviour {
                         newCasella.IsBlocked = true;
                     }
 
-                    if (i > currenteSize - 3 || j > currenteSize - 3 || k > currenteSize - 3) {
+                    if (i > currentSize - 3 || j > currentSize - 3 || k > currentSize - 3) {
                         newCasella.IsBlocked = true;
                     }
 
@@ -164,7 +164,7 @@ public class LevelGenerator : MonoBehaviour {
         }
 
         // Posizionare le prime piattaforme
-        int dictance = 7;
+        int distance = 7;
         PlaceFirstPlatform();
 
         // Each new platform is chosen only along the three axis lines through the last one, so
@@ -173,37 +173,37 @@ public class LevelGenerator : MonoBehaviour {
             listSelectables.Clear();
 
             // X pos
-            for (int n = 0; n < currenteSize; n++) {
-                Casella currenteCasella = grid[n, lastPlacedCasella.arrayY, lastPlacedCasella.arrayZ];
-                if (!currenteCasella.IsBlocked) {
-                    if (Mathf.Abs(n - lastPlacedCasella.arrayX) < dictance) {
-                        listSelectables.Add(currenteCasella);
+            for (int n = 0; n < currentSize; n++) {
+                Casella currentCasella = grid[n, lastPlacedCasella.arrayY, lastPlacedCasella.arrayZ];
+                if (!currentCasella.IsBlocked) {
+                    if (Mathf.Abs(n - lastPlacedCasella.arrayX) < distance) {
+                        listSelectables.Add(currentCasella);
                     } else {
-                        currenteCasella.IsBlocked = true;
+                        currentCasella.IsBlocked = true;
                     }
                 }
             }
 
             // Y pos
-            for (int n = 0; n < currenteSize; n++) {
-                Casella currenteCasella = grid[lastPlacedCasella.arrayX, n, lastPlacedCasella.arrayZ];
-                if (!currenteCasella.IsBlocked) {
-                    if (Mathf.Abs(n - lastPlacedCasella.arrayY) < dictance) {
-                        listSelectables.Add(currenteCasella);
+            for (int n = 0; n < currentSize; n++) {
+                Casella currentCasella = grid[lastPlacedCasella.arrayX, n, lastPlacedCasella.arrayZ];
+                if (!currentCasella.IsBlocked) {
+                    if (Mathf.Abs(n - lastPlacedCasella.arrayY) < distance) {
+                        listSelectables.Add(currentCasella);
                     } else {
-                        currenteCasella.IsBlocked = true;
+                        currentCasella.IsBlocked = true;
                     }
                 }
             }
 
             // Z pos
-            for (int n = 0; n < currenteSize; n++) {
-                Casella currenteCasella = grid[lastPlacedCasella.arrayX, lastPlacedCasella.arrayY, n];
-                if (!currenteCasella.IsBlocked) {
-                    if (Mathf.Abs(n - lastPlacedCasella.arrayZ) < dictance) {
-                        listSelectables.Add(currenteCasella);
+            for (int n = 0; n < currentSize; n++) {
+                Casella currentCasella = grid[lastPlacedCasella.arrayX, lastPlacedCasella.arrayY, n];
+                if (!currentCasella.IsBlocked) {
+                    if (Mathf.Abs(n - lastPlacedCasella.arrayZ) < distance) {
+                        listSelectables.Add(currentCasella);
                     } else {
-                        currenteCasella.IsBlocked = true;
+                        currentCasella.IsBlocked = true;
                     }
                 }
             }
@@ -211,8 +211,8 @@ public class LevelGenerator : MonoBehaviour {
             // If no cell is free, this step places nothing, so the level can end with fewer
             // platforms than asked.
             if (listSelectables.Count > 0) {
-                Casella currenteCasella = listSelectables[UnityEngine.Random.Range(0, listSelectables.Count)];
-                PlacePlatform(currenteCasella);
+                Casella currentCasella = listSelectables[UnityEngine.Random.Range(0, listSelectables.Count)];
+                PlacePlatform(currentCasella);
 
                 // All the candidates of this step are blocked, so the same line cannot be reused
                 // later.
@@ -241,9 +241,9 @@ public class LevelGenerator : MonoBehaviour {
 
     void PlaceFirstPlatform() {
         StartPlatform.SetActive(true);
-        // Upper bound exclusive, so indices run from 2 to currenteSize - 4, inside the free
+        // Upper bound exclusive, so indices run from 2 to currentSize - 4, inside the free
         // region.
-        lastPlacedCasella = grid[UnityEngine.Random.Range(2, currenteSize - 3), UnityEngine.Random.Range(2, currenteSize - 3), UnityEngine.Random.Range(2, currenteSize - 3)];
+        lastPlacedCasella = grid[UnityEngine.Random.Range(2, currentSize - 3), UnityEngine.Random.Range(2, currentSize - 3), UnityEngine.Random.Range(2, currentSize - 3)];
         PlacePlatform(lastPlacedCasella);
         
         // Block the column below the first platform down to the padding, keeping the start's
