@@ -55,8 +55,7 @@ public class Player : MonoBehaviour {
 			currentRotation+=lerpValue;
 
 			// Position eases toward the compass target; the jump ends within 0.05 of it.
-			Vector3 newPos = Vector3.Lerp(gameObject.transform.position, Bussola.transform.position, 6 * Time.deltaTime);
-			gameObject.transform.position = newPos;
+			gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, Bussola.transform.position, 6 * Time.deltaTime);
 
 			if (Vector3.Distance(gameObject.transform.position,Bussola.transform.position) < 0.05f) {
 				ActiveInput();

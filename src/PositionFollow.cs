@@ -37,9 +37,7 @@ public class PositionFollow : MonoBehaviour {
 	void Update () {
 
 		// Follow eases by a share of the gap each frame, so it lags and never quite arrives.
-		Vector3 posLerped = Vector3.Lerp (gameObject.transform.position, Target.position, LerpValue * Time.deltaTime);
-
-		gameObject.transform.position = posLerped;
+		gameObject.transform.position = Vector3.Lerp (gameObject.transform.position, Target.position, LerpValue * Time.deltaTime);
 		//YAXIS
 		xRot-=Input.GetAxis ("Mouse X");
 
